@@ -956,6 +956,7 @@ public class Game : MonoBehaviour {
 			Sound.Play(Sound.SE.PAUSE);
 			MUI.DialogSetup("HintInitialize", Localize.GetText("HintInitialize"), "MyDialog", new string[]{ "{Yes", "{No(120)|" });
 			break;
+		case "Language": ToLanguageChange(); break;
 		}
 		cmpBG_Title[0].material.mainTextureOffset = new Vector2(Mathf.Repeat(cmpBG_Title[0].material.mainTextureOffset.x + 0.02f * Time.deltaTime, 1.0f), Mathf.Repeat(cmpBG_Title[0].material.mainTextureOffset.y + 0.02f * Time.deltaTime, 1.0f));
 		cmpBG_Title[1].material.mainTextureOffset = new Vector2(Mathf.Repeat(cmpBG_Title[1].material.mainTextureOffset.x + 0.01f * Time.deltaTime, 1.0f), Mathf.Repeat(cmpBG_Title[1].material.mainTextureOffset.y + 0.01f * Time.deltaTime, 1.0f));
