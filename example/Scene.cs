@@ -89,10 +89,13 @@ static class Scene
 		bomb.GetComponent<Ball>().countDown = 0;	// its inspector value
 		Register("PreFab/Ball/Bomb", bomb);
 		Register("PreFab/Escape/EscapeBomb", Escape("EscapeBomb", "Bomb"));
-		Register("PreFab/Ball/NinjaIntro", Look("NinjaIntro", null, typeof(Intro), Look("Eye", null), Look("Face", null), Look("Fur", null)));
+		GameObject intro = Look("NinjaIntro", null, typeof(Intro), Look("Eye", null), Look("Face", null), Look("Fur", null));
+		GameObject plate = Look("NamePlate", null);
+		intro.tag = plate.tag = "Falls";	// the parade leaves with the title: a game's start clears what falls
+		Register("PreFab/Ball/NinjaIntro", intro);
+		Register("PreFab/NamePlate", plate);
 		Register("PreFab/Shadow", Look("Shadow", null));
 		Register("PreFab/HeadMark", Look("HeadMark", null));
-		Register("PreFab/NamePlate", Look("NamePlate", null));
 
 		for (int i = 1; i <= 9; i++) Register("Particle/CountDown/Count_" + i, Effect("Count_" + i));
 		foreach (string nam in new string[] { "Touch", "Damage/BySword", "Damage/ByShuriken", "CountDown", "ExplodeShrink",

@@ -80,7 +80,7 @@ public static class Host {
 	}
 
 	//-------------------------------------------------------------------------------------------------
-	internal static void Print(string line) { output.WriteLine(line); }
+	internal static void Print(string line) { output.WriteLine(line.Replace("\n", " / ")); }	// one line an event
 	internal static bool InScene(GameObject go) { return !go.destroyed && !go.prefab; }
 	static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.enabled && InScene(b.gameObject) && b.gameObject.activeInHierarchy; }
 

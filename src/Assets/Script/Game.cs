@@ -676,6 +676,7 @@ public class Game : MonoBehaviour {
 				ToQuit();
 				break;
 			case "1":
+			case "Cancel":
 				Sound.Play(Sound.SE.CANCEL);
 				quitButton.Release();
 				break;

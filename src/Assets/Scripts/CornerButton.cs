@@ -10,7 +10,7 @@ public class CornerButton : MonoBehaviour
 	void Awake()
 	{
 		cmpButton = GetComponent<Button>();
-		cmpButton.onClick.AddListener(() => clicked = true);
+		cmpButton.onClick.AddListener(() => { if (!MUI.IsDialog) clicked = true; });	// a dialog blocks it
 	}
 
 	// Call every frame: shows or hides it; true on the frame it was clicked while shown.

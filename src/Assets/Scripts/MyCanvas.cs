@@ -7,7 +7,7 @@ public class MyCanvas : MonoBehaviour
 {
 	const float FADE_TIME = 0.25f;
 	string pushed = "";
-	List<Text> texts;		// texts that show a Localize key
+	List<Text> texts;		// its texts and their keys
 	List<string> keys;
 	float alpha = 1, fadeTo = 1;
 
@@ -17,7 +17,7 @@ public class MyCanvas : MonoBehaviour
 		keys  = new List<string>();
 		foreach (Button btn in GetComponentsInChildren<Button>(true)) {
 			string nam = btn.gameObject.name;
-			btn.onClick.AddListener(() => pushed = nam);
+			btn.onClick.AddListener(() => { if (!MUI.IsDialog) pushed = nam; });	// a dialog blocks the canvas
 		}
 		ReAwake();
 		ReStart();
@@ -65,11 +65,11 @@ public class MyCanvas : MonoBehaviour
 		alpha = fadeTo = 1;
 	}
 
-	// Finds the texts holding a Localize key (again after a language change)
+	// Remembers each text as first written, its Localize key ("" for texts the game fills in)
 	public void ReAwake()
 	{
 		foreach (Text txt in GetComponentsInChildren<Text>(true)) {
-			if (texts.Contains(txt) || string.IsNullOrEmpty(txt.text) || Localize.GetText(txt.text) == txt.text) continue;
+			if (texts.Contains(txt)) continue;
 			texts.Add(txt);
 			keys.Add(txt.text);
 		}
@@ -77,6 +77,8 @@ public class MyCanvas : MonoBehaviour
 	// Shows their texts in the language now loaded
 	public void ReStart()
 	{
-		for (int i = 0; i < texts.Count; i++) texts[i].text = Localize.GetText(keys[i]);
+		for (int i = 0; i < texts.Count; i++) {
+			if (keys[i] != "") texts[i].text = Localize.GetText(keys[i]);
+		}
 	}
 }
