@@ -151,7 +151,7 @@ public class Session
 		if (field.Count > 0) output.WriteLine("field: " + field.Count);
 		foreach (GameObject obj in field) {
 			Ball ball = obj.GetComponent<Ball>();
-			string mark = ball.type == Ball.TYPE.BOMB ? " " + ((int)ball.count + 1) : ball.IsHead ? " head" : "";
+			string mark = ball.type == Ball.TYPE.BOMB ? " " + (int)Math.Ceiling(ball.count) : ball.IsHead ? " head" : "";
 			output.WriteLine("  " + obj.name + mark + " at " + Place(View(obj)));
 		}
 	}

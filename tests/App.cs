@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using System.Runtime.Loader;
 
@@ -28,11 +29,17 @@ sealed class App
 	{
 		int from = output.GetStringBuilder().Length;
 		foreach (string line in commands.Split('\n')) example.GetType("Session").GetMethod("Command").Invoke(session, new object[] { line });
-		return output.ToString().Substring(from);
+		string said = output.ToString().Substring(from);
+		Xunit.Assert.DoesNotContain("\nerror: ", "\n" + said);	// no script failed
+		return said;
 	}
 
 	// Calls a static method of the game, as another part of the program would.
 	public object Call(string type, string method, params object[] args) => LoadType(type).GetMethod(method).Invoke(null, args);
+	// Sets a static field of the game, as a build setting would.
+	public void Set(string type, string field, object value) => LoadType(type).GetField(field).SetValue(null, value);
+	// A static field of the game, as another part of the program reads it.
+	public dynamic Get(string type, string field) => LoadType(type).GetField(field).GetValue(null);
 
 	Type LoadType(string type) => AssemblyLoadContext.GetLoadContext(example).Assemblies.Select(a => a.GetType(type)).First(t => t != null);
 
@@ -41,6 +48,32 @@ sealed class App
 		example.GetType("Session").GetMethod("End").Invoke(session, null);
 		return output.ToString();
 	}
+
+	// A save folder holding these PlayerPrefs ("i" or "s", key, value), as the stand-in writes them.
+	public static string Saved(params (string type, string key, object value)[] prefs)
+	{
+		string save = Directory.CreateTempSubdirectory("ninja").FullName;
+		File.WriteAllLines(Path.Combine(save, "PlayerPrefs.txt"), prefs.Select(p => p.type + "\t" + p.key + "\t" + p.value));
+		return save;
+	}
+	// Every hint already seen, so that none pauses play.
+	public static string HintsSeen() => Saved(Enumerable.Range(0, 11).Select(i => ("i", "Hint " + i, (object)1)).ToArray());
+
+	// The field's objects listed by the last "show" in the output: name and viewport place.
+	public static List<(string name, float x, float y)> Field(string output)
+	{
+		string[] lines = output.Split('\n');
+		int last = Array.FindLastIndex(lines, l => l.StartsWith("field: "));
+		var field = new List<(string, float, float)>();
+		for (int i = last + 1; 0 < last && i < lines.Length && lines[i].StartsWith("  "); i++) {
+			string[] w = lines[i].Trim().Split(' ');
+			field.Add((w[0], float.Parse(w[^2], CultureInfo.InvariantCulture), float.Parse(w[^1], CultureInfo.InvariantCulture)));
+		}
+		return field;
+	}
+	// A drag across these objects.
+	public static string Drag(IEnumerable<(string name, float x, float y)> objects) =>
+		"drag " + string.Join(" ", objects.Select(o => o.x.ToString("0.00", CultureInfo.InvariantCulture) + " " + o.y.ToString("0.00", CultureInfo.InvariantCulture)));
 
 	public static string Play(string commands, string save = null)
 	{
