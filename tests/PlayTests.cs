@@ -103,6 +103,21 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void BombThatReachesTheFloorEscapes()
+	{
+		App app = new App(App.HintsSeen());
+		string o = app.Do(START + "wait 6\nshow"), said = "";
+		for (int round = 0; round < 2; round++) {	// slash the colour under the lowest bomb, twice
+			var field = App.Field(o);
+			var bomb = field.Where(f => f.name == "Bomb").OrderBy(f => f.y).First();
+			string under = field.Where(f => f.name.StartsWith("Ball(") && Math.Abs(f.x - bomb.x) < 0.12f && f.y < bomb.y).OrderBy(f => f.y).First().name;
+			said += o = app.Do(App.Drag(field.Where(f => f.name == under && f.y < bomb.y + 0.1f)) + "\nwait 3\nshow");
+		}
+		Assert.Contains("sound: EscapeBomb", said);
+		Assert.DoesNotContain("sound: GameOverStartBeep", said);
+	}
+
+	[Fact]
 	public void RankRisesEveryThirtySecondsUpToTen()
 	{
 		App app = new App(App.HintsSeen());
