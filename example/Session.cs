@@ -18,6 +18,7 @@ public class Session
 	public Session(string saveFolder, TextWriter output)
 	{
 		this.output = output;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;	// the phone's number format, the same on every machine
 		Host.output = output;
 		Directory.CreateDirectory(saveFolder);
 		Application.persistentDataPath = Path.GetFullPath(saveFolder);

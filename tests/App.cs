@@ -75,6 +75,9 @@ sealed class App
 	public static string Drag(IEnumerable<(string name, float x, float y)> objects) =>
 		"drag " + string.Join(" ", objects.Select(o => o.x.ToString("0.00", CultureInfo.InvariantCulture) + " " + o.y.ToString("0.00", CultureInfo.InvariantCulture)));
 
+	// A tap on this object.
+	public static string Tap((string name, float x, float y) o) => FormattableString.Invariant($"tap {o.x:0.00} {o.y:0.00}");
+
 	public static string Play(string commands, string save = null)
 	{
 		App app = new App(save);

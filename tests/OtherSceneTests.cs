@@ -68,7 +68,7 @@ public class OtherSceneTests : IDisposable
 		Host.Load();
 		Host.Step(0.02f);
 		string text = obj.GetComponent<GUIText>().text;
-		Assert.Matches(@"^mono:[\d,]+/[\d,]+ kb\(\d+\.\d%\)\ntotal:[\d,]+/[\d,]+ kb\(\d+\.\d%\)\n$", text);
+		Assert.Matches(@"^mono:[\d.,]+/[\d.,]+ kb\(\d+[.,]\d%\)\ntotal:[\d.,]+/[\d.,]+ kb\(\d+[.,]\d%\)\n$", text);
 		Assert.Equal(text, obj.transform.GetChild(3).GetComponent<GUIText>().text);
 	}
 

@@ -82,7 +82,7 @@ public class PlayTests
 	{
 		App app = new App(App.HintsSeen());
 		var bomb = App.Field(app.Do(START + "wait 6\nshow")).First(o => o.name == "Bomb");
-		string o = app.Do($"tap {bomb.x:0.00} {bomb.y:0.00}\nshow");
+		string o = app.Do(App.Tap(bomb) + "\nshow");
 		Assert.Contains("signboard: Balloon/BombTouch(Eng)", o);
 		Assert.Contains("sound: GameOverStartBeep", o);
 		Assert.Contains("vibrate", o);

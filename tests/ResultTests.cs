@@ -10,7 +10,7 @@ public class ResultTests
 		var field = App.Field(app.Do("seed 1\nwait 1\npress ButtonStartEasy\nwait 5\nshow"));
 		var three = field.Where(o => o.name.StartsWith("Ball(") && o.y < 0.6f).GroupBy(o => o.name).First(g => g.Count() >= 3).Take(3);
 		var bomb = App.Field(app.Do(App.Drag(three) + "\nwait 3\nshow")).First(o => o.name == "Bomb");
-		string o = app.Do($"tap {bomb.x:0.00} {bomb.y:0.00}\nwait 16\nshow");
+		string o = app.Do(App.Tap(bomb) + "\nwait 16\nshow");
 		string[] sounds = o.Split('\n').Where(l => l.StartsWith("sound: Result") || l == "sound: HighScore").ToArray();
 		Assert.Equal(new[] { "sound: ResultCoinLevel", "sound: ResultCoinLevel", "sound: ResultScore", "sound: HighScore" }, sounds);
 		Assert.Contains("  Text_Coin: 3 coins", o);

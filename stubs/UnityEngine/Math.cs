@@ -29,7 +29,7 @@ public struct Vector3 {
 	public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 	public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 	public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-	public Vector3 normalized { get { return Normalize(this); } }
+	internal Vector3 normalized { get { return Normalize(this); } }
 	public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1E-05f ? v / m : zero; }
 	public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 	public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
@@ -74,7 +74,7 @@ public struct Color {
 	public Color(float r, float g, float b) : this(r, g, b, 1) { }
 	public static Color white { get { return new Color(1, 1, 1, 1); } }
 	public static Color black { get { return new Color(0, 0, 0, 1); } }
-	public static Color clear { get { return new Color(0, 0, 0, 0); } }
+	internal static Color clear { get { return new Color(0, 0, 0, 0); } }
 	public static Color Lerp(Color x, Color y, float t)
 	{
 		t = Mathf.Clamp01(t);
@@ -102,8 +102,8 @@ public static class Mathf {
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
 	public static int Max(int a, int b) { return a > b ? a : b; }
-	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-	public static float Clamp01(float v) { return Clamp(v, 0, 1); }
+	internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+	internal static float Clamp01(float v) { return Clamp(v, 0, 1); }
 	public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	public static float SmoothStep(float from, float to, float t)
 	{

@@ -51,7 +51,6 @@ public static class PlayerPrefs {
 	public static void SetInt(string key, int value) { Prefs[key] = value; }
 	public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 	public static void SetString(string key, string value) { Prefs[key] = value; }
-	public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 	public static void Save()
 	{
 		string file = FilePath();

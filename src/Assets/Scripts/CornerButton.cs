@@ -11,6 +11,7 @@ public class CornerButton : MonoBehaviour
 	{
 		cmpButton = GetComponent<Button>();
 		cmpButton.onClick.AddListener(() => { if (!MUI.IsDialog) clicked = true; });	// a dialog blocks it
+		gameObject.SetActive(false);	// hidden until the game shows it
 	}
 
 	// Call every frame: shows or hides it; true on the frame it was clicked while shown.
