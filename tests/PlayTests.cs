@@ -18,7 +18,9 @@ public class PlayTests
 		Assert.Contains("Text_Coins: ●0", o);
 		Assert.Contains("signboard: GameStart(Eng) at 0.50 0.50", o);
 		Assert.DoesNotContain("field: ", o);	// nothing falls before the telop's period
-		var field = App.Field(App.Play("seed 1\nwait 1\npress ButtonStartNormal\nwait 5\nshow", App.HintsSeen()));
+		o = App.Play("seed 1\nwait 1\npress ButtonStartNormal\nwait 5.5\nshow", App.HintsSeen());
+		Assert.DoesNotContain("GameStart", o);	// the telop has ended
+		var field = App.Field(o);
 		Assert.True(20 <= field.Count);
 		Assert.Contains(field, o => o.y < 0.15f);	// on the floor
 		Assert.DoesNotContain(field, o => o.y < 0.05f || o.x < 0 || 1 < o.x);	// held by the floor and walls
