@@ -71,6 +71,9 @@ sealed class App
 		}
 		return field;
 	}
+	// count ninjas of one colour below viewport height below, in the last "show".
+	public static List<(string name, float x, float y)> Same(string output, int count, float below = 0.6f) =>
+		Field(output).Where(o => o.name.StartsWith("Ball(") && o.y < below).GroupBy(o => o.name).First(g => g.Count() >= count).Take(count).ToList();
 	// A drag across these objects.
 	public static string Drag(IEnumerable<(string name, float x, float y)> objects) =>
 		"drag " + string.Join(" ", objects.Select(o => o.x.ToString("0.00", CultureInfo.InvariantCulture) + " " + o.y.ToString("0.00", CultureInfo.InvariantCulture)));

@@ -7,9 +7,6 @@ public class PlayTests
 {
 	const string START = "seed 1\nwait 1\npress ButtonStartEasy\n";
 
-	static List<(string name, float x, float y)> Same(string output, int count) =>
-		App.Field(output).Where(o => o.name.StartsWith("Ball(") && o.y < 0.6f).GroupBy(o => o.name).First(g => g.Count() >= count).Take(count).ToList();
-
 	[Fact]
 	public void StartShowsRankCoinsAndTelopThenNinjasFallAndPileUp()
 	{
@@ -30,7 +27,7 @@ public class PlayTests
 	public void ChainOfFiveSlashesThemIntoCoinsWithPraise()
 	{
 		App app = new App(App.HintsSeen());
-		var five = Same(app.Do(START + "wait 4\nshow"), 5);
+		var five = App.Same(app.Do(START + "wait 4\nshow"), 5);
 		string o = app.Do(App.Drag(five) + "\nwait 4\nshow");
 		Assert.Equal(5, o.Split('\n').Count(l => l == "sound: ChainSelect"));
 		Assert.Equal(5, o.Split('\n').Count(l => l == "sound: Slash"));
@@ -43,7 +40,7 @@ public class PlayTests
 	public void ChainOfTwoIsCancelledWithTheCantKillHint()
 	{
 		App app = new App(App.Saved(Enumerable.Range(0, 11).Where(i => i != 3).Select(i => ("i", "Hint " + i, (object)1)).ToArray()));
-		var two = Same(app.Do(START + "wait 4\nshow"), 2);
+		var two = App.Same(app.Do(START + "wait 4\nshow"), 2);
 		string o = app.Do(App.Drag(two) + "\nwait 1\nshow");
 		Assert.Contains("sound: Cancel", o);
 		Assert.Contains("signboard: Balloon/CantKill(Eng)", o);

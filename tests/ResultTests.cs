@@ -7,8 +7,7 @@ public class ResultTests
 	public void GameOverShowsCoinsRankScoreAndNewRecordThenItsButtonsWork()
 	{
 		App app = new App(App.HintsSeen());
-		var field = App.Field(app.Do("seed 1\nwait 1\npress ButtonStartEasy\nwait 5\nshow"));
-		var three = field.Where(o => o.name.StartsWith("Ball(") && o.y < 0.6f).GroupBy(o => o.name).First(g => g.Count() >= 3).Take(3);
+		var three = App.Same(app.Do("seed 1\nwait 1\npress ButtonStartEasy\nwait 5\nshow"), 3);
 		var bomb = App.Field(app.Do(App.Drag(three) + "\nwait 3\nshow")).First(o => o.name == "Bomb");
 		string o = app.Do(App.Tap(bomb) + "\nwait 16\nshow");
 		string[] sounds = o.Split('\n').Where(l => l.StartsWith("sound: Result") || l == "sound: HighScore").ToArray();

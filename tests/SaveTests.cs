@@ -42,8 +42,7 @@ public class SaveTests
 	public void HighScoreOfAFinishedGameIsOnTheNextLaunchsTitle()
 	{
 		App app = new App(App.HintsSeen());
-		var three = App.Field(app.Do("seed 1\nwait 1\npress ButtonStartEasy\nwait 4\nshow")).Where(o => o.y < 0.3f)
-			.GroupBy(o => o.name).First(g => g.Count() >= 3).Take(3);
+		var three = App.Same(app.Do("seed 1\nwait 1\npress ButtonStartEasy\nwait 4\nshow"), 3, 0.3f);
 		app.Do(App.Drag(three) + "\nwait 2");
 		var bomb = App.Field(app.Do("show")).First(o => o.name == "Bomb");
 		string result = app.Do(App.Tap(bomb) + "\nwait 16\nshow");

@@ -56,14 +56,10 @@ public static class Physics {
 
 	public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 	{
-		int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-		if (ignore) ignored.Add(key); else ignored.Remove(key);
+		if (ignore) ignored.Add(Pair(layer1, layer2)); else ignored.Remove(Pair(layer1, layer2));
 	}
-	static bool Ignored(Body a, Body b)
-	{
-		int la = a.col.gameObject.layer, lb = b.col.gameObject.layer;
-		return ignored.Contains(Math.Min(la, lb) * 32 + Math.Max(la, lb));
-	}
+	static int Pair(int la, int lb) { return Math.Min(la, lb) * 32 + Math.Max(la, lb); }
+	static bool Ignored(Body a, Body b) { return ignored.Contains(Pair(a.col.gameObject.layer, b.col.gameObject.layer)); }
 
 	// The nearest collider under the ray's x-y point
 	public static bool Raycast(Ray ray, out RaycastHit hitInfo)
