@@ -105,7 +105,7 @@ public class MenuTests
 	public void JapaneseChangesTitleTextsAndPlayUnits()
 	{
 		App app = new App(App.HintsSeen());
-		string o = app.Do("wait 1\npress ButtonLanguage\nshow");
+		string o = app.Do("wait 1\n" + VISIT + "press ButtonLanguage\nshow");
 		Assert.Contains("dialog Language (MyDialog)\n  [English] [日本語] [Español] [Français] [Indonesia] [中文(简体)] [中文(繁體)] [한국어] [Cancel]", o);
 		o = app.Do("press 日本語\nshow");
 		Assert.Contains("Text_Title: 忍者チェイン", o);
@@ -113,6 +113,9 @@ public class MenuTests
 		o = app.Do("press ButtonStartEasy\nwait 1\nshow");
 		Assert.Contains("Text_Coins: 0両", o);
 		Assert.Contains("Text_Level: 3段", o);
+		o = app.Do("press MenuUl\nshow");	// shown once before the change
+		Assert.Contains("Text_Pause: 一時停止", o);
+		Assert.Contains("[ButtonGiveUp: あきらめる] [ButtonContinue: つづける]", o);
 	}
 
 	[Fact]

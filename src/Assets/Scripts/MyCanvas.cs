@@ -50,6 +50,7 @@ public class MyCanvas : MonoBehaviour
 	public void FadeIn()
 	{
 		gameObject.SetActive(true);
+		ReStart();	// a language chosen while hidden
 		pushed = "";
 		alpha  = 0;
 		fadeTo = 1;
