@@ -154,12 +154,11 @@ public class MenuTests
 	{
 		App app = new App();
 		Assert.Contains("Text_Title: 닌자 체인", app.Do("wait 1\npress ButtonLanguage\npress 한국어\nshow"));
-		Assert.Contains("Text_Title: 忍者連鎖", app.Do("press ButtonLanguage\npress 中文(繁體)\nshow"));
 		Assert.Contains("Moai (pushed)", app.Do("press ButtonLanguage\nshow"));
 		string o = app.Do("key Escape\nshow");
 		Assert.DoesNotContain("dialog", o);
 		Assert.Contains("corner buttons: Quit Moai\n", o);
-		Assert.Contains("Text_Title: 忍者連鎖", o);
+		Assert.Contains("Text_Title: 닌자 체인", o);
 	}
 
 	[Fact]

@@ -5,8 +5,14 @@ using Xunit;
 public class OtherSceneTests : IDisposable
 {
 	readonly StringWriter said = new StringWriter();
+	readonly List<GameObject> before = Host.Objects();
 	public OtherSceneTests() { Host.output = said; }
-	public void Dispose() { Assert.DoesNotContain("error: ", said.ToString()); }	// no script failed
+	public void Dispose()
+	{
+		foreach (GameObject obj in Host.Objects().Except(before)) UnityEngine.Object.Destroy(obj);	// what the test made steps no more
+		Host.Step(0);
+		Assert.DoesNotContain("error: ", said.ToString());	// no script failed
+	}
 
 	static GameObject Made(string name, params System.Type[] components)
 	{

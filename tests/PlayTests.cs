@@ -10,12 +10,13 @@ public class PlayTests
 	[Fact]
 	public void StartShowsRankCoinsAndTelopThenNinjasFallAndPileUp()
 	{
-		string o = App.Play("seed 1\nwait 1\npress ButtonStartNormal\nwait 0.5\nshow", App.HintsSeen());
+		App app = new App(App.HintsSeen());
+		string o = app.Do("seed 1\nwait 1\npress ButtonStartNormal\nwait 0.5\nshow");
 		Assert.Contains("Text_Level: R.6", o);
 		Assert.Contains("Text_Coins: ●0", o);
 		Assert.Contains("signboard: GameStart(Eng) at 0.50 0.50", o);
 		Assert.DoesNotContain("field: ", o);	// nothing falls before the telop's period
-		o = App.Play("seed 1\nwait 1\npress ButtonStartNormal\nwait 5.5\nshow", App.HintsSeen());
+		o = app.Do("wait 5\nshow");
 		Assert.DoesNotContain("GameStart", o);	// the telop has ended
 		var field = App.Field(o);
 		Assert.True(20 <= field.Count);

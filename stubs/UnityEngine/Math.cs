@@ -6,7 +6,6 @@ namespace UnityEngine {
 public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
-	public static Vector2 zero { get { return new Vector2(0, 0); } }
 	public static Vector2 one { get { return new Vector2(1, 1); } }
 	public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 	public static float Angle(Vector2 from, Vector2 to)
@@ -14,11 +13,9 @@ public struct Vector2 {
 		float m = from.magnitude * to.magnitude;
 		return m == 0 ? 0 : (float)(Math.Acos(Mathf.Clamp((from.x * to.x + from.y * to.y) / m, -1, 1)) * 180 / Math.PI);
 	}
-	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 	public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 	public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-	public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 }

@@ -120,7 +120,7 @@ public sealed class GameObject : Object {
 public class Component : Object {
 	public GameObject gameObject { get; internal set; }
 	public Transform transform { get { return gameObject.transform; } }
-	public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+	public string tag { get { return gameObject.tag; } }
 	public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 	public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 	public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }

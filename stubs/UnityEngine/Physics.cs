@@ -54,10 +54,7 @@ public static class Physics {
 		public bool sphere;
 	}
 
-	public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-	{
-		if (ignore) ignored.Add(Pair(layer1, layer2)); else ignored.Remove(Pair(layer1, layer2));
-	}
+	public static void IgnoreLayerCollision(int layer1, int layer2) { ignored.Add(Pair(layer1, layer2)); }
 	static int Pair(int la, int lb) { return Math.Min(la, lb) * 32 + Math.Max(la, lb); }
 	static bool Ignored(Body a, Body b) { return ignored.Contains(Pair(a.col.gameObject.layer, b.col.gameObject.layer)); }
 

@@ -65,7 +65,6 @@ public class Texture2D : Texture {
 	int Index(int x, int y) { return ((y % height + height) % height) * width + (x % width + width) % width; }
 	public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
 	public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
-	public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 	public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 	{
 		Color[] block = new Color[blockWidth * blockHeight];

@@ -1,7 +1,6 @@
 // Stands in for Unity's Resources, TextAsset and PlayerPrefs here: no Unity exists in this build.
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine {
 
@@ -39,8 +38,7 @@ public static class PlayerPrefs {
 				foreach (string line in File.ReadAllLines(file)) {
 					string[] part = line.Split('\t');
 					if (part.Length != 3) continue;
-					string value = Unescape(part[2]);
-					prefs[Unescape(part[1])] = part[0] == "i" ? int.Parse(value) : value;
+					prefs[part[1]] = part[0] == "i" ? int.Parse(part[2]) : part[2];
 				}
 			return prefs;
 		}
@@ -57,22 +55,8 @@ public static class PlayerPrefs {
 		if (prefs == null || file == null) return;
 		Directory.CreateDirectory(folder);
 		List<string> lines = new List<string>();
-		foreach (KeyValuePair<string, object> p in prefs) lines.Add((p.Value is int ? "i\t" : "s\t") + Escape(p.Key) + "\t" + Escape(p.Value.ToString()));
+		foreach (KeyValuePair<string, object> p in prefs) lines.Add((p.Value is int ? "i\t" : "s\t") + p.Key + "\t" + p.Value);
 		File.WriteAllLines(file, lines);
-	}
-	static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-	static string Unescape(string s)
-	{
-		StringBuilder b = new StringBuilder();
-		for (int i = 0; i < s.Length; i++) {
-			char c = s[i];
-			if (c == '\\' && i + 1 < s.Length) {
-				c = s[++i];
-				c = c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c;
-			}
-			b.Append(c);
-		}
-		return b.ToString();
 	}
 }
 

@@ -33,7 +33,6 @@ public interface ISocialPlatform {
 	void ReportScore(long score, string board, Action<bool> callback);
 	void ReportProgress(string achievementID, double progress, Action<bool> callback);
 	void ShowAchievementsUI();
-	void ShowLeaderboardUI();
 }
 
 // The plain local platform: its user does not sign in. Reports are kept and answered true only when signed in.
