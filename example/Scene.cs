@@ -86,7 +86,6 @@ static class Scene
 		GameObject fuse = new GameObject("Fuse");
 		Effect("Spark").transform.parent = fuse.transform;
 		GameObject bomb = Body("Bomb", 0, Ball.TYPE.BOMB, fuse);
-		bomb.GetComponent<Ball>().countDown = 0;	// its inspector value
 		Register("PreFab/Ball/Bomb", bomb);
 		Register("PreFab/Escape/EscapeBomb", Escape("EscapeBomb", "Bomb"));
 		GameObject intro = Look("NinjaIntro", null, typeof(Intro), Look("Eye", null), Look("Face", null), Look("Fur", null));

@@ -35,7 +35,7 @@ sealed class App
 	}
 
 	// Calls a static method of the game, as another part of the program would.
-	public object Call(string type, string method, params object[] args) => LoadType(type).GetMethod(method).Invoke(null, args);
+	public object Call(string type, string method, params object[] args) => LoadType(type).GetMethod(method, args.Select(a => a.GetType()).ToArray()).Invoke(null, args);
 	// Sets a static field of the game, as a build setting would.
 	public void Set(string type, string field, object value) => LoadType(type).GetField(field).SetValue(null, value);
 	// A static field of the game, as another part of the program reads it.

@@ -52,17 +52,20 @@ public class OtherSceneTests : IDisposable
 	}
 
 	[Fact]
-	public void SleepViewDimsABodyThatWakesAndRestoresOneThatSleeps()
+	public void SleepViewDimsABodyThatSleepsAndRestoresOneThatWakes()
 	{
 		GameObject obj = Made("Body", typeof(Renderer), typeof(Rigidbody), typeof(SphereCollider), typeof(SleepView));
 		Host.Load();
 		Material mat = obj.GetComponent<Renderer>().material;
-		obj.GetComponent<Rigidbody>().Sleep();
-		Host.Step(0.02f);
-		Assert.Equal(Color.white, mat.GetColor("_Color"));
 		obj.GetComponent<Rigidbody>().WakeUp();
 		Host.Step(0.02f);
+		Assert.Equal(Color.white, mat.GetColor("_Color"));
+		obj.GetComponent<Rigidbody>().Sleep();
+		Host.Step(0.02f);
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.5f), mat.GetColor("_Color"));
+		obj.GetComponent<Rigidbody>().WakeUp();
+		Host.Step(0.02f);
+		Assert.Equal(Color.white, mat.GetColor("_Color"));
 	}
 
 	[Fact]

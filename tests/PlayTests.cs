@@ -75,6 +75,7 @@ public class PlayTests
 		o = app.Do(App.Drag(new[] { head, others[0], others[1] }) + "\nwait 0.6\nshow");
 		Assert.Contains("sound: EnemyDeadHead", o);
 		Assert.DoesNotContain(App.Field(o), f => f.name == head.name && f.y < 0.9f);
+		Assert.All(App.Field(o).Where(f => f.name.StartsWith("Coin")), f => Assert.Equal("Coin_0001", f.name));	// fewer than five of its colour
 	}
 
 	[Fact]

@@ -19,6 +19,10 @@ public class SaveTests
 		Assert.InRange(at.Hour, 8, 20);
 		Assert.Contains("notify: cancelled 1", app.Do("resume"));
 		Assert.Single(Scheduled(app.Do("pause")));
+		app.Do("resume");
+		// A month apart from thirty days on: neither time wraps round.
+		app.Call("MyNotify", "Schedule", 0, DateTime.Now.AddDays(30).AddSeconds(1), "Tick", "Body", 0, "Month");
+		Assert.Contains(Scheduled(app.End()), l => l.EndsWith(" in 30.00:00:00 every 30.00:00:00"));
 	}
 
 	[Fact]

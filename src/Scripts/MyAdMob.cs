@@ -77,6 +77,7 @@ public class MyAdMob : MonoBehaviour {
 		&& statusB != STATUS.FAILED){ return;}
 
 		// Create a banner view at the bottom of the screen.
+		if(statusB == STATUS.FAILED){ bannerView.Destroy();}
 		bannerView = new BannerView(adBnId, AdSize.SmartBanner, bannerPosision);
 		
 
@@ -100,6 +101,7 @@ public class MyAdMob : MonoBehaviour {
 		&& statusI != STATUS.CLOSED){ return;}
 		
 		// Create an interstitial.
+		if(statusI != STATUS.READY){ interstitial.Destroy();}
 		interstitial = new InterstitialAd(adIsId);
     
 		// Register for ad events.

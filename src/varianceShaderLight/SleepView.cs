@@ -39,7 +39,7 @@ public class SleepView : MonoBehaviour {
 			return;
 		
 		befSleep = cmpRig.IsSleeping();
-		if(befSleep)
+		if(!befSleep)
 		{
             if (cmpMat.HasProperty("_Color"))
             {

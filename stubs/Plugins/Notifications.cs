@@ -8,7 +8,7 @@ namespace Area730.Notifications {
 public class Notification {
 	internal int id;
 	internal string title, body;
-	internal long delay;	// milliseconds
+	internal long delay, interval;	// milliseconds
 }
 
 public class NotificationBuilder {
@@ -20,7 +20,7 @@ public class NotificationBuilder {
 	public NotificationBuilder setDelay(long delayMilliseconds) { n.delay = delayMilliseconds; return this; }
 	public NotificationBuilder setRepeating(bool isRepeating) { return this; }
 	public NotificationBuilder setAutoCancel(bool autoCancel) { return this; }
-	public NotificationBuilder setInterval(long intervalMilliseconds) { return this; }
+	public NotificationBuilder setInterval(long intervalMilliseconds) { n.interval = intervalMilliseconds; return this; }
 	public Notification build() { return n; }
 }
 
@@ -31,7 +31,8 @@ public static class AndroidNotifications {
 		pending.RemoveAll(p => p.id == notification.id);
 		pending.Add(notification);
 		Host.Print("notify: scheduled " + notification.id + " \"" + notification.title + "\" \"" + notification.body + "\" in "
-			+ TimeSpan.FromMilliseconds(notification.delay).ToString(@"d\.hh\:mm\:ss"));
+			+ TimeSpan.FromMilliseconds(notification.delay).ToString(@"d\.hh\:mm\:ss")
+			+ (notification.interval == 0 ? "" : " every " + TimeSpan.FromMilliseconds(notification.interval).ToString(@"d\.hh\:mm\:ss")));
 	}
 	public static void cancelNotification(int id)
 	{

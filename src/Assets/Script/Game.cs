@@ -1479,10 +1479,10 @@ public class Game : MonoBehaviour {
 		PlayerPrefs.SetInt("HighScore_Normal", highScore[1]);
 		PlayerPrefs.SetInt("HighScore_Hard"	, highScore[2]);
 
-		PlayerPrefs.Save();
 		for (int inx = 0; inx < flgHint.Length; inx++) {
 			PlayerPrefs.SetInt("Hint " + inx.ToString(), System.Convert.ToInt32(flgHint[inx]));
 		}
+		PlayerPrefs.Save();
 	}
 	static void LoadData()
 	{

@@ -124,7 +124,7 @@ public class MyCapture : MonoBehaviour
             for (int y = 0; y < cpsl; y++)
             {
                 texture.SetPixel(x, y, Color.white);
-                texture.SetPixel(x, texture.height - y, Color.white);
+                texture.SetPixel(x, texture.height - 1 - y, Color.white);
             }
         }
         for (int y = cpsl; y <= texture.height - cpsl; y++)
@@ -132,7 +132,7 @@ public class MyCapture : MonoBehaviour
             for (int x = 0; x < cpsl; x++)
             {
                 texture.SetPixel(x, y, Color.white);
-                texture.SetPixel(texture.width - x, y, Color.white);
+                texture.SetPixel(texture.width - 1 - x, y, Color.white);
             }
         }
         for (int x = cpsl; x < texture.width - cpsl; x++)
@@ -140,7 +140,7 @@ public class MyCapture : MonoBehaviour
             for (int y = cpsl; y < cpsl + cpsl2; y++)
             {
                 texture.SetPixel(x, y, Color.black);
-                texture.SetPixel(x, texture.height - y, Color.black);
+                texture.SetPixel(x, texture.height - 1 - y, Color.black);
             }
         }
         for (int y = cpsl + cpsl2; y <= texture.height - cpsl - cpsl2; y++)
@@ -148,7 +148,7 @@ public class MyCapture : MonoBehaviour
             for (int x = cpsl; x < cpsl + cpsl2; x++)
             {
                 texture.SetPixel(x, y, Color.black);
-                texture.SetPixel(texture.width - x, y, Color.black);
+                texture.SetPixel(texture.width - 1 - x, y, Color.black);
             }
         }
         texture.Apply(false);

@@ -100,10 +100,10 @@ public class MyNotify : MonoBehaviour
         .setTicker(ticker)
         .setDefaults(defaults)
         .setAlertOnlyOnce(flgOnce)
-        .setDelay((long)(sec * 1000))
+        .setDelay((long)sec * 1000)
         .setRepeating(flgRepeat)
         .setAutoCancel(flgCancel)
-        .setInterval((long)(interval * 1000));
+        .setInterval((long)interval * 1000);
         AndroidNotifications.scheduleNotification(b1.build());
 
         print("NOTIF : " + tim.ToString() + " / " + sec.ToString() + " sec");

@@ -62,7 +62,7 @@ public class Popup : MonoBehaviour
             if ((effectStart & EFFECT.SWELL) == EFFECT.SWELL)
             {
                 float evx = defaultScale.x * Mathf.Sin(perc * 36 * effectParam[0].x) * 3 * (0.1f - perc) / 0.1f;
-                float evy = defaultScale.x * Mathf.Cos(perc * 36 * effectParam[0].y) * 3 * (0.1f - perc) / 0.1f;
+                float evy = defaultScale.y * Mathf.Cos(perc * 36 * effectParam[0].y) * 3 * (0.1f - perc) / 0.1f;
                 transform.localScale = new Vector3(Mathf.SmoothStep(0, defaultScale.x, perc * 10) + evx, Mathf.SmoothStep(0, defaultScale.y, perc * 10) + evy, 1);
             }
         }
@@ -75,7 +75,7 @@ public class Popup : MonoBehaviour
             if ((effectFinal & EFFECT.SWELL) == EFFECT.SWELL)
             {
                 float evx = defaultScale.x * Mathf.Sin((1-perc) * 36 * effectParam[2].x) * 3 * (perc - 0.9f) / 0.1f;
-                float evy = defaultScale.x * Mathf.Cos((1-perc) * 36 * effectParam[2].y) * 3 * (perc - 0.9f) / 0.1f;
+                float evy = defaultScale.y * Mathf.Cos((1-perc) * 36 * effectParam[2].y) * 3 * (perc - 0.9f) / 0.1f;
                 transform.localScale = new Vector3(Mathf.SmoothStep(defaultScale.x, 0, (perc - 0.9f) * 10) + evx, Mathf.SmoothStep(defaultScale.y, 0, (perc - 0.9f) * 10) + evy, 1);
             }
         }

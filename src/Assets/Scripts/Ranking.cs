@@ -58,6 +58,7 @@ public static class Ranking
     {
         GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
         useSocial = false;
+        successAuth = false;
     }
     public static void ShowLeaderboardUI()
     {
@@ -123,7 +124,7 @@ public static class Ranking
         {
             UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform.ShowDefaultAchievementCompletionBanner(true);
         }
-        else if (Application.platform == RuntimePlatform.Android)
+        if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
             Social.ReportProgress(id, prg, (bool success) => {
                 successReport = success;

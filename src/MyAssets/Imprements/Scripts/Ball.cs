@@ -61,7 +61,7 @@ public class Ball : MonoBehaviour
 	private float fadeCount = -1f;
 	
 	const float COUNT_DOWN_START = 30f;
-	public float countDown = COUNT_DOWN_START;
+	public float countDown = 0f;
 	const float COUNT_LIMIT_EXPLODE = 2f;
 	const float MAX_BOMB_SPARK_SIZE = 2f;
 	
@@ -623,7 +623,7 @@ public class Ball : MonoBehaviour
 		// さらば同士
 		if (flgMe && IsHead)
 		{
-			int cntSame = GameObject.FindGameObjectsWithTag("Falls").Length;
+			int cntSame = System.Array.FindAll(GameObject.FindGameObjectsWithTag("Falls"), o => o.GetComponent<Ball>().type == Ball.TYPE.NINJA && o.GetComponent<Ball>().color == color).Length;
 			GameObject[] objs = GameObject.FindGameObjectsWithTag("Falls");
 			foreach (GameObject obj in objs)
 			{
