@@ -187,7 +187,7 @@ public class Game : MonoBehaviour {
 		public int   maxBomb;
 		public string Title;
 	}
-	public static dataStage[] stage = new dataStage[8];
+	public static dataStage[] stage = new dataStage[MAX_STAGE];
 	const int MIN_LEVEL = 3;
 	const int MAX_COINS = 199999999;
 	public  const int MAX_LEVEL = 1500;
@@ -245,9 +245,9 @@ public class Game : MonoBehaviour {
         MUI.BalloonSetLanguage("(Eng),(ES),(ID),(CN),(TW),(KR)");
         Localize.LoadLanguageFile(false);
 		
-		scrSignboard[0] = ((GameObject)Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY") as GameObject)).GetComponent<Signboard>();
-		scrSignboard[1] = ((GameObject)Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY") as GameObject)).GetComponent<Signboard>();
-		scrSignboard[2] = ((GameObject)Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY") as GameObject)).GetComponent<Signboard>();
+		scrSignboard[0] = ((GameObject)Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY"))).GetComponent<Signboard>();
+		scrSignboard[1] = ((GameObject)Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY"))).GetComponent<Signboard>();
+		scrSignboard[2] = ((GameObject)Instantiate(Resources.Load("PreFab/Signboard/Signboard_XY"))).GetComponent<Signboard>();
 
 		objCursor 	 = GameObject.Find("Cursor");
 		objField	 = GameObject.Find("Field");
@@ -349,12 +349,6 @@ public class Game : MonoBehaviour {
     }
 	void Start_Camera()
 	{
-		float widthInch  = Screen.width  / MUI.dpi * 2.54f;
-		
-		Vector3 P0 = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
-		Vector3 P1 = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0));
-		float cmRateW = (P1.x - P0.x) / widthInch;
-		
 		Vector3 sc0 = Camera.main.ScreenToWorldPoint(new Vector2(0, 0));
 		Vector3 sc1 = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, Screen.height));
 		screenArea = new Rect(sc0.x, sc0.y, sc1.x - sc0.x, sc1.y - sc0.y);
@@ -454,7 +448,6 @@ public class Game : MonoBehaviour {
 		int lenCount = GameObject.FindGameObjectsWithTag("Falls").Length;
 		if (countNext < DROP_INTERVAL && 10 <= lenCount){
 			if (5.0f <= levelCount) {
-				Vector3 vecText = Camera.main.ScreenToWorldPoint(txtLevel.transform.position);
 				if (!ToHint(Hint.LEVEL_UP, txtLevel.transform.position, null, false) && 5 <= level) {
 					GameObject objHint = GameObject.FindGameObjectsWithTag("Falls")[0];
 					if (!ToHint(Hint.EDGE, Vector3.zero, null, false)) {
@@ -530,12 +523,11 @@ public class Game : MonoBehaviour {
 					for (int i = 0; i < objFalls.transform.childCount; i++) {
 						if (objFalls.transform.GetChild(i).name == "ChainSelect") {
 							length++;
-							Ball ball = objFalls.GetComponent<Ball>();
 							break;
 						}
 					}
 				}
-				if (3 <= length) {
+				if (MINIMUM_CHAIN <= length) {
 					Sound.Play(SE.ERASURE);
 					ToStill(SCENE.STILL);
 				} else {
@@ -849,7 +841,7 @@ public class Game : MonoBehaviour {
 
 		Music.Play(BGM.BGM);
 		MUI.FadeIn(3.0f, Color.white);
-		Game.DispDamageBySword(90, 90);
+		DispDamageBySword(90, 90);
 
 		advertise.Hide();
 		MIO.VideoRecordStart();
@@ -872,7 +864,7 @@ public class Game : MonoBehaviour {
 		} else {
 			txtLevel.text = "R." + level.ToString("0");
 		}
-		Ranking.ReportProgress(ACHIEVEMENT[lvl-3], 100);
+		Ranking.ReportProgress(ACHIEVEMENT[lvl - MIN_LEVEL], 100);
 
 		TelopLevelStart(level);
 	}
@@ -906,7 +898,7 @@ public class Game : MonoBehaviour {
 		MUI.FadeIn(3.0f, Color.white);
 		Music.Play(BGM.TITLE);
 		Sound.Play(SE.TITLE_CALL);
-		buttonTitleSetting.interactable = CheckHinted() ? true : false;
+		buttonTitleSetting.interactable = CheckHinted();
 		
 		objBG_Title[0].transform.position = objBG.transform.position;
 		objBG_Title[0].transform.localScale = objBG.transform.localScale;
@@ -934,7 +926,7 @@ public class Game : MonoBehaviour {
 			break;
 		case SCENE.ADVERTISE:
 			sceneCount += Time.deltaTime;
-			if (Game.OVERFLOW_LINE <= sceneCount) {
+			if (10.0f <= sceneCount) {
 				subScene   = SCENE.WAIT_INTRO;
 				sceneCount = 0;
 			}
@@ -1292,7 +1284,7 @@ public class Game : MonoBehaviour {
 			
 			scrSignboard[0].SetMaterial("RankUp" + Localize.footer);
 		}
-		scrSignboard[0].Init(new Vector3(0.5f, 0.5f, Game.OVERFLOW_LINE));
+		scrSignboard[0].Init(new Vector3(0.5f, 0.5f, 10.0f));
 		scrSignboard[0].SetScaleFitX(0.9f);
 		scrSignboard[0].AddFadeIn(0, 0);
 		scrSignboard[0].AddSound(0.5f, SE.START);
@@ -1306,11 +1298,11 @@ public class Game : MonoBehaviour {
 		} else {
 			scrSignboard[1].SetMaterial("Introduce/Level_" + lvl.ToString("00"));
 		}
-		scrSignboard[1].Init(new Vector3(1.5f, 0.4f, Game.OVERFLOW_LINE));
+		scrSignboard[1].Init(new Vector3(1.5f, 0.4f, 10.0f));
 		scrSignboard[1].SetScaleFitX(0.9f);
 		scrSignboard[1].AddFadeIn(0, 0);
-		scrSignboard[1].AddMove(0, 0.5f, new Vector3(0.5f, 0.4f, Game.OVERFLOW_LINE));
-		scrSignboard[1].AddMove(4, 1.0f, new Vector3(0.5f, 0.3f, Game.OVERFLOW_LINE));
+		scrSignboard[1].AddMove(0, 0.5f, new Vector3(0.5f, 0.4f, 10.0f));
+		scrSignboard[1].AddMove(4, 1.0f, new Vector3(0.5f, 0.3f, 10.0f));
 		scrSignboard[1].AddFadeOut(4.5f, 0.5f);
 		scrSignboard[1].AddEnd(5);
 	}
@@ -1376,12 +1368,12 @@ public class Game : MonoBehaviour {
 		int cnt = 0;
 		SetStageData(cnt++, 3, 0.0f  , 20.0f, 10);
 		SetStageData(cnt++, 4, 0.0f  , 15.0f, 9 );
-		SetStageData(cnt++, 5, 0.0f  , OVERFLOW_LINE, 9 );
-		SetStageData(cnt++, 6, 3.0f  , OVERFLOW_LINE, 8 );
-		SetStageData(cnt++, 7, 4.0f  , OVERFLOW_LINE, 8 );
-		SetStageData(cnt++, 8, 5.0f  , OVERFLOW_LINE, 7 );
-		SetStageData(cnt++, 9, 6.0f  , OVERFLOW_LINE, 7 );
-		SetStageData(cnt++, 10, 7.0f  , OVERFLOW_LINE, 7 );
+		SetStageData(cnt++, 5, 0.0f  , 10.0f, 9 );
+		SetStageData(cnt++, 6, 3.0f  , 10.0f, 8 );
+		SetStageData(cnt++, 7, 4.0f  , 10.0f, 8 );
+		SetStageData(cnt++, 8, 5.0f  , 10.0f, 7 );
+		SetStageData(cnt++, 9, 6.0f  , 10.0f, 7 );
+		SetStageData(cnt++, 10, 7.0f  , 10.0f, 7 );
 		
 	}
 	void SetStageData(int num, int cols, float rateHead, float rateBomb, int maxBomb)
@@ -1502,7 +1494,7 @@ public class Game : MonoBehaviour {
 	static int coins = 0;
 	public static int chainCount = 0;
 	//Hints
-	public static bool[] flgHint = new bool[11];
+	public static bool[] flgHint = new bool[(int)Hint.MAX];
 	public static bool flagBGM = true;
 
 	static void InitHint()
