@@ -91,9 +91,7 @@ public class Ball : MonoBehaviour
 	{
 		cmpRen = GetComponent<Renderer>();
 
-		Vector3 ds;
-		ds = Camera.main.ViewportToWorldPoint(new Vector3(0f, 1f, 0f));
-		topLine = ds.y;
+		topLine = Camera.main.ViewportToWorldPoint(new Vector3(0f, 1f, 0f)).y;
 		
 		if (IsHead)
 		{
@@ -131,7 +129,7 @@ public class Ball : MonoBehaviour
 		// ボム用の火花を取得
 		if (type == TYPE.BOMB)
 		{
-			cmpPar = (ParticleSystem)transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>();
+			cmpPar = transform.GetChild(0).GetChild(0).GetComponent<ParticleSystem>();
 			
 			// 爆弾を起動
 			mode = Ball.MODE.COUNT_DOWN;
@@ -141,7 +139,7 @@ public class Ball : MonoBehaviour
 	
 	void Update()
 	{
-		if (objShadow != null && objShadow != null)
+		if (objShadow != null)
 		{
 			objShadow.transform.position = transform.position + new Vector3(0.2f, -0.3f, 1.0f);
 			objShadow.transform.localScale = transform.localScale * 1.2f;
@@ -166,15 +164,10 @@ public class Ball : MonoBehaviour
 		// 目を適正方向に向ける
 		if (objEyes != null)
 		{
-			Vector3 mouse;
-			mouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 mouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			mouse = new Vector3(mouse.x, mouse.y, transform.position.z);
 			
-			float theta;
-			theta = Vector2.Angle(transform.position, mouse);
-			
-			Vector3 eyeTo;
-			eyeTo = Vector3.Normalize(mouse - transform.position) * eyeRange * transform.lossyScale.x; // 目を動かす向き
+			Vector3 eyeTo = Vector3.Normalize(mouse - transform.position) * eyeRange * transform.lossyScale.x; // 目を動かす向き
 			eyeTo = new Vector3(eyeTo.x, eyeTo.y, 0f);
 			eyeTo = transform.position + eyeTo;
 			
@@ -185,8 +178,8 @@ public class Ball : MonoBehaviour
 		if (objFace != null)
 		{
 			cntBubble += Time.deltaTime;
-			float scaleX = 1.0f + Mathf.Sin(cntBubble * 5f * 1f) * 0.05f;
-			float scaleY = 1.0f + Mathf.Cos(cntBubble * 5f * 1f) * 0.05f;
+			float scaleX = 1.0f + Mathf.Sin(cntBubble * 5f) * 0.05f;
+			float scaleY = 1.0f + Mathf.Cos(cntBubble * 5f) * 0.05f;
 			objFace.transform.localScale = new Vector3(scaleX, scaleY, 1.0f);
 		}
 
@@ -218,18 +211,17 @@ public class Ball : MonoBehaviour
 			}
 			else if (6f <= fadeCount && fadeCount < 20f && fadeFr != 0.25f)
 			{
-				float a = Mathf.SmoothStep(fadeFr, fadeTo, (fadeCount-20f) / 10f);
 				cmpRen.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0.25f));
 				fadeFr = 0.25f;
 			}
-			else if (20f <= fadeCount && fadeCount < COUNT_DOWN_START)
+			else if (20f <= fadeCount && fadeCount < 30f)
 			{
 				float a = Mathf.Lerp(0.25f, 0f, (fadeCount-20f) / 10f);
 				cmpRen.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, a));
 			}
 			
 			fadeCount += Time.deltaTime;
-			if (COUNT_DOWN_START <= fadeCount)
+			if (30f <= fadeCount)
 			{
 				Destroy(gameObject);
 				return;
@@ -246,12 +238,10 @@ public class Ball : MonoBehaviour
 					// 爆弾
 					count -= Time.deltaTime;
 					cmpPar.startSize = 0.5f + ((1.5f) * (COUNT_DOWN_START - count) / COUNT_DOWN_START);
-					int cnt;
-					cnt = (int)count + 1;
+					int cnt = (int)count + 1;
 					if (cnt < countNumber)
 					{
-						Object obj;
-						obj = Instantiate(Game.PfCountDown[cnt-1], transform.position + new Vector3(0f, 0f, -5f), new Quaternion());
+						Instantiate(Game.PfCountDown[cnt-1], transform.position + new Vector3(0f, 0f, -5f), new Quaternion());
 						
 						// カウント記録
 						countNumber = cnt;
@@ -260,11 +250,10 @@ public class Ball : MonoBehaviour
 					// カウントダウン表示
 					if (count <= 15 && !signDisplayed)
 					{
-						GameObject countDown;
-						countDown = (GameObject)Instantiate(Game.PfPrtCountDown);
-						countDown.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
-						countDown.transform.parent = gameObject.transform;
-						objCountDown = countDown.GetComponent<ParticleSystem>();
+						GameObject prtCountDown = (GameObject)Instantiate(Game.PfPrtCountDown);
+						prtCountDown.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
+						prtCountDown.transform.parent = gameObject.transform;
+						objCountDown = prtCountDown.GetComponent<ParticleSystem>();
 						objCountDown.startSize = transform.localScale.x;
 						signDisplayed = true;
 					}
@@ -281,7 +270,7 @@ public class Ball : MonoBehaviour
 				
 				case Ball.MODE.EXPLOSION:
 
-					countDown += Time.deltaTime * 1f;
+					countDown += Time.deltaTime;
 					if (COUNT_LIMIT_EXPLODE <= countDown)
 					{
 						// 爆発
@@ -299,10 +288,7 @@ public class Ball : MonoBehaviour
 			if (Game.IsTouch && chainNumber == -1)
 			{
 				// カーソルの色と違ったらリリース
-				Ball.CHAIN chain;
-				chain = CheckChain();
-				
-				switch (chain)
+				switch (CheckChain())
 				{
 					case Ball.CHAIN.SELECT: Selected(); break;
 					
@@ -379,10 +365,8 @@ public class Ball : MonoBehaviour
 		
 		if (type == TYPE.BOMB || (TYPE.COIN_0001 <= type && type <= TYPE.COIN_1000)) return;
 		
-		GameObject obj = null;
-		ParticleSystem parSystem = null;
-		obj = (GameObject)Instantiate(Game.PfPrtBound, collision.contacts[0].point, new Quaternion());
-		parSystem = obj.GetComponent<ParticleSystem>();
+		GameObject obj = (GameObject)Instantiate(Game.PfPrtBound, collision.contacts[0].point, new Quaternion());
+		ParticleSystem parSystem = obj.GetComponent<ParticleSystem>();
 
 		obj.transform.eulerAngles = new Vector3(0f, 0f, Vector2.Angle(gameObject.transform.position, collision.collider.transform.position));
 		parSystem.startColor = Game.ninjaColor[(int)color];
@@ -456,7 +440,7 @@ public class Ball : MonoBehaviour
 
 				if (0f <= rateHead)
 				{
-					IsHead = (Random.Range(0f, 100f) < rateHead) ? true : false;
+					IsHead = Random.Range(0f, 100f) < rateHead;
 				}
 
 				// 本体
@@ -498,11 +482,10 @@ public class Ball : MonoBehaviour
 		}
 
 		// Sparkle
-		GameObject prtSword;
-		prtSword = (GameObject)Instantiate(Game.PfPrtSwap);
-		prtSword.transform.parent = transform;
-		prtSword.transform.localPosition = new Vector3(0f, 0f, -2.0f);
-		prtSword.transform.GetComponent<ParticleSystem>().startSize = transform.localScale.x * 0.75f;
+		GameObject prtSwap = (GameObject)Instantiate(Game.PfPrtSwap);
+		prtSwap.transform.parent = transform;
+		prtSwap.transform.localPosition = new Vector3(0f, 0f, -2.0f);
+		prtSwap.transform.GetComponent<ParticleSystem>().startSize = transform.localScale.x * 0.75f;
 	}
 
 	public void SetUp(Ball.TYPE typ)
@@ -530,14 +513,12 @@ public class Ball : MonoBehaviour
 	public void Damage()
 	{
 		// 斬撃
-		GameObject prtSword;
-		prtSword = (GameObject)Instantiate(Game.PfPrtSlash);
+		GameObject prtSword = (GameObject)Instantiate(Game.PfPrtSlash);
 		prtSword.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
 		prtSword.transform.GetComponent<ParticleSystem>().startSize = transform.localScale.x * 3f;
 		
 		// 血
-		GameObject prtBlood;
-		prtBlood = (GameObject)Instantiate(Game.PfPrtBlood);
+		GameObject prtBlood = (GameObject)Instantiate(Game.PfPrtBlood);
 		prtBlood.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
 		prtBlood.transform.GetComponent<ParticleSystem>().startSize = transform.localScale.x * 3f;
 		
@@ -553,15 +534,13 @@ public class Ball : MonoBehaviour
 	void Selected()
 	{
 		// 作成
-		GameObject prtSelected;
-		prtSelected = (GameObject)Instantiate(Game.PfPrtChainSelected);
+		GameObject prtSelected = (GameObject)Instantiate(Game.PfPrtChainSelected);
 		prtSelected.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
 		prtSelected.transform.GetComponent<ParticleSystem>().startSize = transform.localScale.x;
 		prtSelected.transform.parent = transform;
 		prtSelected.transform.name = "ChainSelect";
 		
-		GameObject prtStart;
-		prtStart = (GameObject)Instantiate(Game.PfPrtChainStart);
+		GameObject prtStart = (GameObject)Instantiate(Game.PfPrtChainStart);
 		prtStart.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
 		prtStart.transform.GetComponent<ParticleSystem>().startSize = transform.localScale.x;
 		prtStart.transform.parent = transform;
@@ -572,8 +551,8 @@ public class Ball : MonoBehaviour
 		// SE
 		switch (type)
 		{
-			case TYPE.NINJA: Sound.Play(Game.SE.CHAIN_SELECT, 0.8F + (float)chainNumber * 0.05f); break;
-			case TYPE.BOMB : Sound.Play(Game.SE.CHAIN_ITEM, 1.0F + (float)chainNumber * 0.05f); break;
+			case TYPE.NINJA: Sound.Play(Game.SE.CHAIN_SELECT, 0.8F + chainNumber * 0.05f); break;
+			case TYPE.BOMB : Sound.Play(Game.SE.CHAIN_ITEM, 1.0F + chainNumber * 0.05f); break;
 		}
 		
 		//要素１増やす	
@@ -612,8 +591,7 @@ public class Ball : MonoBehaviour
 			prtExplode = (GameObject)Instantiate(Game.PfPrtVanish);
 			prtExplode.transform.position = transform.position;
 		
-			ParticleSystem parSystem = null;
-			parSystem = prtExplode.GetComponent<ParticleSystem>();
+			ParticleSystem parSystem = prtExplode.GetComponent<ParticleSystem>();
 			parSystem.startColor = Game.ninjaColor[(int)color];
 			ParticleSystem.ShapeModule partShape = parSystem.shape;
 			partShape.radius = transform.localScale.x / 2f;
@@ -632,8 +610,7 @@ public class Ball : MonoBehaviour
 					continue;
 				}
 				
-				Ball ball;
-				ball = obj.GetComponent<Ball>();
+				Ball ball = obj.GetComponent<Ball>();
 				if (ball.type != Ball.TYPE.NINJA || ball.color != color)
 				{
 					continue;
@@ -684,22 +661,18 @@ public class Ball : MonoBehaviour
 		
 		print(chainNumber.ToString());
 		
-		GameObject objCoin;
-		objCoin = (GameObject)Instantiate(Game.PfBall[(int)typ]);
+		GameObject objCoin = (GameObject)Instantiate(Game.PfBall[(int)typ]);
 		objCoin.transform.position = transform.position;
 		objCoin.transform.localScale = transform.localScale;
 		objCoin.transform.eulerAngles = transform.eulerAngles;
 		objCoin.name = "Coin";
 
-		float scale = objCoin.transform.localScale.x;
-		if (1.0f < scale)
+		if (1.0f < objCoin.transform.localScale.x)
 		{
 			objCoin.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 		}
 		
-		Ball ball;
-		ball = objCoin.GetComponent<Ball>();
-		ball.SetUp(typ, Ball.COLOR.NON, 0f);
+		objCoin.GetComponent<Ball>().SetUp(typ, Ball.COLOR.NON, 0f);
 	}
 
 	public void Escape()
@@ -740,8 +713,7 @@ public class Ball : MonoBehaviour
 				Game.CoinsDisp(1000);
 				break;
 		}
-		GameObject obj;
-		obj = (GameObject)Instantiate(Game.PfEscape[index]);
+		GameObject obj = (GameObject)Instantiate(Game.PfEscape[index]);
 		obj.transform.position = transform.position + new Vector3(0f, 0f, -3f);
 		obj.transform.localScale = transform.localScale;
 		obj.transform.eulerAngles = transform.eulerAngles;
@@ -759,17 +731,15 @@ public class Ball : MonoBehaviour
 		count = 0f;
 		countDown = 0.01f;
 
-		GameObject pfPrtBombIgnite;
-		pfPrtBombIgnite = (GameObject)Instantiate(Game.PfPrtBombIgnite);
-		pfPrtBombIgnite.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
-		pfPrtBombIgnite.transform.parent = gameObject.transform;
-		objCountDown = pfPrtBombIgnite.GetComponent<ParticleSystem>();
+		GameObject prtIgnite = (GameObject)Instantiate(Game.PfPrtBombIgnite);
+		prtIgnite.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
+		prtIgnite.transform.parent = gameObject.transform;
+		objCountDown = prtIgnite.GetComponent<ParticleSystem>();
 		objCountDown.startSize = transform.localScale.x;
 
-		GameObject pfPrtBombShrink;
-		pfPrtBombShrink = (GameObject)Instantiate(Game.PfPrtExplodeShrink);
-		pfPrtBombShrink.transform.position = transform.position + new Vector3(0f, 0f, -1f);
-		pfPrtBombShrink.transform.parent = gameObject.transform;
+		GameObject prtShrink = (GameObject)Instantiate(Game.PfPrtExplodeShrink);
+		prtShrink.transform.position = transform.position + new Vector3(0f, 0f, -1f);
+		prtShrink.transform.parent = gameObject.transform;
 		
 		// カウンタ終了
 		if (Game.scene == Game.SCENE.GAMEOVER) return;
@@ -786,8 +756,7 @@ public class Ball : MonoBehaviour
 	void Explode()
 	{
 		// 爆発粒子
-		GameObject prtExplode;
-		prtExplode = (GameObject)Instantiate(Game.PfPrtBombExplode);
+		GameObject prtExplode = (GameObject)Instantiate(Game.PfPrtBombExplode);
 		prtExplode.transform.position = transform.position + new Vector3(0f, 0f, -0.5f);
 		
 		// SE
