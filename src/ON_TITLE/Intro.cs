@@ -3,25 +3,25 @@ public class Intro : MonoBehaviour
 {
     public	COLOR	color = COLOR.NON;
 	
-	private	const float	TERM_MOVE = 10.0f;				// Šª¦ùs™Ö
-	private	const float	INTERVAL_MOVE = 5.0f;			// ƒCƒ“ƒ^[ƒoƒ‹
+	private	const float	TERM_MOVE = 10.0f;				// 移動時間（秒）
+	private	const float	INTERVAL_MOVE = 5.0f;			// インターバル
 	
 	private	int			turn;
 	private	GameObject	objEyes;
 	private	GameObject	objFace;
 	private	GameObject	objFur;
-	private	GameObject	oblPlate;
+	private	GameObject	objPlate;
 	private	Renderer	cmpRen;
 	private	ParticleSystem	cmpPar;
 	private	Vector3		eyeTo;
 	private	Vector3		vel;
 	private	float		cntBubble;
 	private	float		eyeRange;
-	private	Vector3		moveFr;			// ˆÚ“®‘O‹L˜^
-	private	Vector3		moveTo;			// ^‚ñ’†‚Ìà•W
-	private	float		count;			// ¡‚Ü‚Å‚Ì‘z§—p
-	private	float		limitX;			// ‰æ–ÊŠO‹L˜^
-	private	float		angDef;			// Šp“x•â³
+	private	Vector3		moveFr;			// 移動前記録
+	private	Vector3		moveTo;			// 移動後の座標
+	private	float		count;			// 移動の進み（0〜1）
+	private	float		limitX;			// 画面外記録
+	private	float		angDef;			// 角度補正
 
     public enum COLOR{
         NON	= -1,
@@ -43,28 +43,28 @@ public class Intro : MonoBehaviour
     {
 		cmpRen = GetComponent<Renderer>();
 		
-		GameObject	prtS	= GameObject.Find("PanelStart");
-		GameObject	prtF	= GameObject.Find("PanelFinal");
+		GameObject	panelStart	= GameObject.Find("PanelStart");
+		GameObject	panelFinal	= GameObject.Find("PanelFinal");
 		
-		transform.position = moveFr = prtS.GetComponent<RectTransform>().position + new Vector3(turn*INTERVAL_MOVE, 0, 0);
-		moveTo = prtF.GetComponent<RectTransform>().position + new Vector3(turn*INTERVAL_MOVE-15, 0, 0);
-		// ‰æ–ÊŠO‚ğÁ‹
-		limitX = prtF.GetComponent<RectTransform>().position.x;
-		// ˜Í“®‚ÌŠp“x•â³
+		transform.position = moveFr = panelStart.GetComponent<RectTransform>().position + new Vector3(turn*INTERVAL_MOVE, 0, 0);
+		moveTo = panelFinal.GetComponent<RectTransform>().position + new Vector3(turn*INTERVAL_MOVE-15, 0, 0);
+		// 画面外を消去
+		limitX = panelFinal.GetComponent<RectTransform>().position.x;
+		// 揺動の角度補正
 		angDef = Random.Range(0, Mathf.PI);
 		
-        oblPlate = Instantiate(Resources.Load("PreFab/NamePlate")) as GameObject;
+        objPlate = Instantiate(Resources.Load("PreFab/NamePlate")) as GameObject;
 
-        oblPlate.GetComponent<Renderer>().material = (Instantiate(Resources.Load("Material/NamePlate/"+Game.ninjaName[(int)color]))) as Material;
+        objPlate.GetComponent<Renderer>().material = Instantiate(Resources.Load("Material/NamePlate/"+Game.ninjaName[(int)color])) as Material;
     }
 
     // Update is called once per frame
     void	Update()
     {
-    	// ”­ŒäŒã‘z¦—p‚Å‰æ–ÊŠO‚Ö
+    	// 画面外へ出たら消去
     	if(transform.position.x < limitX)
     	{
-    		Destroy(oblPlate);
+    		Destroy(objPlate);
 			Destroy(gameObject);
 			if(turn == 2)
 			{
@@ -73,40 +73,40 @@ public class Intro : MonoBehaviour
 			return;
     	}
     	
-		// –Ú‚Ì“®‚«
+		// 目の動き
 		if(objEyes != null)
 		{
-			Vector3	p1 = Camera.main.ScreenToWorldPoint(Input.mousePosition);		// Mouse
-			p1 = new Vector3(p1.x, p1.y, transform.position.z);
+			Vector3	mouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			mouse = new Vector3(mouse.x, mouse.y, transform.position.z);
 			
-			Vector3	p2 = Vector3.Normalize(p1 - transform.position) * eyeRange * transform.lossyScale.x;
+			Vector3	eyeTo = Vector3.Normalize(mouse - transform.position) * eyeRange * transform.lossyScale.x;
 			
-			p2 = new Vector3(p2.x, p2.y, 0);
-			p2 = transform.position + p2;
+			eyeTo = new Vector3(eyeTo.x, eyeTo.y, 0);
+			eyeTo = transform.position + eyeTo;
 			
-			objEyes.transform.position = Vector3.SmoothDamp(objEyes.transform.position, p2, ref vel, 0.11f, 1.0f, Time.deltaTime);
+			objEyes.transform.position = Vector3.SmoothDamp(objEyes.transform.position, eyeTo, ref vel, 0.11f, 1.0f, Time.deltaTime);
 			objEyes.transform.localPosition = new Vector3(objEyes.transform.localPosition.x, objEyes.transform.localPosition.y, -0.1f);
 	
 		}
 
-		// ˆÚ“®
-		// ˆÚ“®‘O‹L˜^‚©‚çˆÚ“®Œã‚Ö•âŠÔ
+		// 移動
+		// 移動前記録から移動後へ補間
 		count += Time.deltaTime / TERM_MOVE;
 		transform.position = Vector3.Lerp(moveFr, moveTo, count);
-		oblPlate.transform.position = transform.position + new Vector3(0.5f, 0, 0);
+		objPlate.transform.position = transform.position + new Vector3(0.5f, 0, 0);
 
-		// ˜Í“®
+		// 揺動
 		float	rockZ = (Mathf.Sin(count*4*2*Mathf.PI + angDef)) * 5;
-		oblPlate.transform.localEulerAngles = new Vector3(0, 0, 275*1 + rockZ);
+		objPlate.transform.localEulerAngles = new Vector3(0, 0, 275 + rockZ);
         transform.Rotate(new Vector3(0, 0, 2));
 
-		// ‰ñ“]
+		// 回転
 		if(objFace != null)
 		{
 			cntBubble += Time.deltaTime;
 			
-			float	scaleX	= (1 + Mathf.Sin(cntBubble * 50 * 0.1f) * 0.05f) * 1;
-			float	scaleY	= (1 + Mathf.Cos(cntBubble * 50 * 0.1f) * 0.05f) * 1;
+			float	scaleX	= 1 + Mathf.Sin(cntBubble * 50 * 0.1f) * 0.05f;
+			float	scaleY	= 1 + Mathf.Cos(cntBubble * 50 * 0.1f) * 0.05f;
 			
 			objFace.transform.localScale = new Vector3(scaleX, scaleY, 1);
 		}
@@ -133,17 +133,17 @@ public class Intro : MonoBehaviour
 		
 		gameObject.GetComponent<Renderer>().material = Game.PfMatNinja[col, 0];//body material set
 		
-		if(Game.PfMatNinja[col, 1] != null						// ‰æ‘œ
+		if(Game.PfMatNinja[col, 1] != null						// 画像
 		&& objEyes != null)
 		{
 			objEyes.GetComponent<Renderer>().material = Game.PfMatNinja[col, 1];
 		}
-		if(Game.PfMatNinja[col, 2] != null						// ‰æ‘œ
+		if(Game.PfMatNinja[col, 2] != null						// 画像
 		&& objFace != null)
 		{
 			objFace.GetComponent<Renderer>().material = Game.PfMatNinja[col, 2];
 		}
-		if(Game.PfMatNinja[col, 3] != null						// ‰æ‘œ
+		if(Game.PfMatNinja[col, 3] != null						// 画像
 		&& objFur != null)
 		{
 			objFur.GetComponent<Renderer>().material = Game.PfMatNinja[col, 3];
