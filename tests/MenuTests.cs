@@ -133,7 +133,7 @@ public class MenuTests
 		Assert.DoesNotContain("no button", o);	// no dialog held a visit up
 	}
 
-	// Rules under the jobs
+	// Rules the menus rest on
 
 	[Fact]
 	public void ReviewAnsweredNoNeverComesAgainButBackKeyAsksAgain()

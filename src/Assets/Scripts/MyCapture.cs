@@ -63,9 +63,9 @@ public class MyCapture : MonoBehaviour
             return null;
         for (int i = 6; i < 16; i++)
         {
-            if (Mathf.Pow(2f, (float)i) < cpSize)
+            if (Mathf.Pow(2f, i) < cpSize)
                 continue;
-            cpSize = (int)Mathf.Pow(2f, (float)(i - 1));
+            cpSize = (int)Mathf.Pow(2f, i - 1);
             break;
         }
 
@@ -117,35 +117,35 @@ public class MyCapture : MonoBehaviour
 		Texture2D texture = new Texture2D(cpSize, cpSize, TextureFormat.RGB24, false);
         Color[] colors = captureImage.GetPixels(dx, dy, cpSize, cpSize);
 		texture.SetPixels(colors);
-        int cpsl = Mathf.Max(1, cpSize / 32); 
-        int cpsl2 = Mathf.Max(1, cpSize / 128); 
+        int whiteWidth = Mathf.Max(1, cpSize / 32); 
+        int blackWidth = Mathf.Max(1, cpSize / 128); 
         for (int x = 0; x < texture.width; x++)
         {
-            for (int y = 0; y < cpsl; y++)
+            for (int y = 0; y < whiteWidth; y++)
             {
                 texture.SetPixel(x, y, Color.white);
                 texture.SetPixel(x, texture.height - 1 - y, Color.white);
             }
         }
-        for (int y = cpsl; y <= texture.height - cpsl; y++)
+        for (int y = whiteWidth; y <= texture.height - whiteWidth; y++)
         {
-            for (int x = 0; x < cpsl; x++)
+            for (int x = 0; x < whiteWidth; x++)
             {
                 texture.SetPixel(x, y, Color.white);
                 texture.SetPixel(texture.width - 1 - x, y, Color.white);
             }
         }
-        for (int x = cpsl; x < texture.width - cpsl; x++)
+        for (int x = whiteWidth; x < texture.width - whiteWidth; x++)
         {
-            for (int y = cpsl; y < cpsl + cpsl2; y++)
+            for (int y = whiteWidth; y < whiteWidth + blackWidth; y++)
             {
                 texture.SetPixel(x, y, Color.black);
                 texture.SetPixel(x, texture.height - 1 - y, Color.black);
             }
         }
-        for (int y = cpsl + cpsl2; y <= texture.height - cpsl - cpsl2; y++)
+        for (int y = whiteWidth + blackWidth; y <= texture.height - whiteWidth - blackWidth; y++)
         {
-            for (int x = cpsl; x < cpsl + cpsl2; x++)
+            for (int x = whiteWidth; x < whiteWidth + blackWidth; x++)
             {
                 texture.SetPixel(x, y, Color.black);
                 texture.SetPixel(texture.width - 1 - x, y, Color.black);

@@ -93,10 +93,10 @@ public class MyNotify : MonoBehaviour
         if (flgVib) defaults |= 2;
 
         bool flgOnce = false;
-        bool flgRepeat = interval == 0 ? false : true;
+        bool flgRepeat = interval != 0;
         bool flgCancel = true;
 
-        var b1 = new NotificationBuilder(id, title, bod)
+        var builder = new NotificationBuilder(id, title, bod)
         .setTicker(ticker)
         .setDefaults(defaults)
         .setAlertOnlyOnce(flgOnce)
@@ -104,7 +104,7 @@ public class MyNotify : MonoBehaviour
         .setRepeating(flgRepeat)
         .setAutoCancel(flgCancel)
         .setInterval((long)interval * 1000);
-        AndroidNotifications.scheduleNotification(b1.build());
+        AndroidNotifications.scheduleNotification(builder.build());
 
         print("NOTIF : " + tim.ToString() + " / " + sec.ToString() + " sec");
 

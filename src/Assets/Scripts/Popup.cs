@@ -88,8 +88,8 @@ public class Popup : MonoBehaviour
                     plc = Mathf.SmoothStep(0, 1, (perc - 0.1f) * 10);
                 if (0.8f <= perc)
                     plc = Mathf.SmoothStep(1, 0, (perc - 0.8f) * 10);
-                float eex = 1.0f + Mathf.Sin(perc * 36 * 1) * 0.1f * plc * effectParam[1].x;
-                float eey = 1.0f + Mathf.Cos(perc * 36 * 1) * 0.1f * plc * effectParam[1].y;
+                float eex = 1.0f + Mathf.Sin(perc * 36) * 0.1f * plc * effectParam[1].x;
+                float eey = 1.0f + Mathf.Cos(perc * 36) * 0.1f * plc * effectParam[1].y;
                 transform.localScale = new Vector3(defaultScale.x * eex, defaultScale.y * eey, 1);
             }
             if ((effectMove & EFFECT.SWELL) == EFFECT.SWELL)
@@ -99,8 +99,8 @@ public class Popup : MonoBehaviour
                     plc = Mathf.SmoothStep(0, 1, (perc - 0.1f) * 10);
                 if (0.8f <= perc)
                     plc = Mathf.SmoothStep(1, 0, (perc - 0.8f) * 10);
-                float eex = 1.0f + Mathf.Sin(perc * 36 * 1) * 0.1f * plc * effectParam[1].x;
-                float eey = 1.0f + Mathf.Sin(perc * 36 * 1) * 0.1f * plc * effectParam[1].y;
+                float eex = 1.0f + Mathf.Sin(perc * 36) * 0.1f * plc * effectParam[1].x;
+                float eey = 1.0f + Mathf.Sin(perc * 36) * 0.1f * plc * effectParam[1].y;
                 transform.localScale = new Vector3(defaultScale.x * eex, defaultScale.y * eey, 1);
             }
             if ((effectMove & EFFECT.FADE) == EFFECT.FADE)
