@@ -20,8 +20,7 @@ public class MovieCursor : MonoBehaviour {
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.F))
 		{
-			string file;
-			file = "Ss_" + DateTime.Now.ToString("yyMMdd-HHmmss") + ".png";
+			string file = "Ss_" + DateTime.Now.ToString("yyMMdd-HHmmss") + ".png";
 			Application.CaptureScreenshot(file, superSize);
 			print("Screen Shot -> " + file);
 		}

@@ -21,13 +21,13 @@ public class MyMemory : MonoBehaviour {
 		uint _totalHeapSize = Profiler.GetTotalReservedMemory();		// _usedHeapSize + 予約済
 	    
 		//モノ
-		string _str1 = string.Format("mono:{0:0,000,000}/{1:0,000,000} kb({2:00.0}%)\ntotal:{3:0,000,000}/{4:0,000,000} kb({5:00.0}%)\n",
+		string text = string.Format("mono:{0:0,000,000}/{1:0,000,000} kb({2:00.0}%)\ntotal:{3:0,000,000}/{4:0,000,000} kb({5:00.0}%)\n",
 		        _monoUsedSize/1024, _monoHeapSize/1024, (100.0 * _monoUsedSize / _monoHeapSize),
 		        _usedHeapSize/1024, _totalHeapSize/1024, (100.0 * _usedHeapSize / _totalHeapSize));
-		GetComponent<GUIText>().text = _str1;
+		GetComponent<GUIText>().text = text;
 		for(int i = 0; i < 4; i++)
 		{
-			objOut[i].text = _str1;
+			objOut[i].text = text;
 		}
 	}
 }

@@ -32,8 +32,7 @@ public class Escape : MonoBehaviour
 		// キラキラ
 		if (type == "Coin")
 		{
-			GameObject prtEffect;
-			prtEffect = (GameObject)Instantiate(Game.PfPrtGetCoin);
+			GameObject prtEffect = (GameObject)Instantiate(Game.PfPrtGetCoin);
 			prtEffect.transform.position = transform.position + new Vector3(0f, 0f, -3f);
 			prtEffect.transform.parent = gameObject.transform;
 		}
