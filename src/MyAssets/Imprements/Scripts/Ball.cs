@@ -601,8 +601,8 @@ public class Ball : MonoBehaviour
 		// さらば同士
 		if (flgMe && IsHead)
 		{
-			int cntSame = System.Array.FindAll(GameObject.FindGameObjectsWithTag("Falls"), o => o.GetComponent<Ball>().type == Ball.TYPE.NINJA && o.GetComponent<Ball>().color == color).Length;
 			GameObject[] objs = GameObject.FindGameObjectsWithTag("Falls");
+			int cntSame = System.Array.FindAll(objs, o => o.GetComponent<Ball>().type == Ball.TYPE.NINJA && o.GetComponent<Ball>().color == color).Length;
 			foreach (GameObject obj in objs)
 			{
 				if (obj == gameObject)
